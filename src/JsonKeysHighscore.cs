@@ -1,0 +1,8 @@
+[System.Serializable]
+public class JsonKeysHighscore
+{
+    public string id;
+    public int pos;
+    public string teamname;
+    public int totalpoints;
+}

@@ -1,0 +1,6 @@
+[System.Serializable]
+public class JsonKeysPhotoReward
+{
+    public string title;
+    public int points;
+}
