@@ -218,8 +218,9 @@ public class Host
         return on ? "on" : "off";
     }
 
+    // Angles from -180 to 180, so a door turned back shows as negative.
     private static string Round(float angle)
     {
-        return Math.Round(angle, 1).ToString(CultureInfo.InvariantCulture);
+        return Math.Round(angle > 180f ? angle - 360f : angle, 1).ToString(CultureInfo.InvariantCulture);
     }
 }
