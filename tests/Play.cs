@@ -1,24 +1,34 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 // The tests share the engine's and the game's static state, so they run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// A game as the example runs it: fresh StaticVars, the server stand-in on a free localhost port
+// A game as the example runs it: StaticVars as the login scene leaves them, the server stand-in on a free localhost port
 // with tests/testgame.json, the scene built and started.
 public class Play : IDisposable
 {
+    private static readonly Dictionary<FieldInfo, object> defaults = typeof(StaticVars).GetFields().ToDictionary(f => f, f => f.GetValue(null));
+
     public GameServer server;
     public Host host;
     public string screen;
 
     public Play(Action setup = null)
     {
-        typeof(StaticVars).TypeInitializer.Invoke(null, null);
+        foreach (KeyValuePair<FieldInfo, object> field in defaults)
+        {
+            field.Key.SetValue(null, field.Value is string[] strings ? strings.Clone() : field.Value);
+        }
+
+        StaticVars.audioSource[1].Stop();
         TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
         int port = ((IPEndPoint)listener.LocalEndpoint).Port;
