@@ -72,6 +72,16 @@ public class MissionTests
     }
 
     [Fact]
+    public void AFailedImageDownloadShowsTheDefaultImage()
+    {
+        using Play play = new Play();
+        play.Do("wait 0.1");
+        play.host.main.GetComponent<OnlineMap>().SetSemiFinalMarkerState();
+
+        Assert.Contains("MissionText-RawImage image DefaultImage", play.Do("gps 52 5", "marker Secret"));
+    }
+
+    [Fact]
     public void AnyAlternativeOfTheAnswerPasses()
     {
         using Play play = new Play();

@@ -71,7 +71,7 @@ namespace UnityEngine
         private static float Wrap(float angle)
         {
             angle = MathF.Round(angle, 3) % 360f;
-            return angle < 0f ? angle + 360f : angle;
+            return angle < 0f ? angle + 360f : angle + 0f;
         }
 
         public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
