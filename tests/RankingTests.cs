@@ -25,7 +25,7 @@ public class RankingTests
     public void RankingWithTheServerDownOpensEmptyAndCloses()
     {
         using Play play = new Play();
-        play.server.app.StopAsync().Wait();
+        play.Dispose();
 
         string screen = play.Do("click RankingOpen-Button");
 
