@@ -79,7 +79,7 @@ public class Host
                 break;
 
             case "wait":
-                for (int frame = 1; frame < Mathf.Ceil(Number(argument) / Time.deltaTime - 0.001f); frame++)
+                for (int frame = 1; frame < Mathf.Ceil(Number(argument) / Time.deltaTime - 0.001f) && !Application.quitRequested; frame++)
                 {
                     Engine.Step();
                 }
