@@ -1,7 +1,7 @@
 // Stand-in for Unity's Input: the touches and the GPS position that the host gives.
 namespace UnityEngine
 {
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary }
 
     public struct Touch
     {
