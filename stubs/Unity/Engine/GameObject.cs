@@ -98,7 +98,7 @@ namespace UnityEngine
         }
 
         // A copy of the object with its children, added to the scene as "name(Clone)".
-        internal override Object Copy()
+        internal GameObject Copy()
         {
             GameObject copy = CopyTree(null);
             copy.name = name + "(Clone)";

@@ -33,11 +33,10 @@ namespace UnityEngine
 
         internal virtual void DestroyNow() { destroyed = true; }
 
-        public static T Instantiate<T>(T original) where T : Object
+        // Only GameObjects are instantiated by the game.
+        public static GameObject Instantiate(GameObject original)
         {
-            return (T)original.Copy();
+            return original.Copy();
         }
-
-        internal virtual Object Copy() { return (Object)MemberwiseClone(); }
     }
 }
