@@ -1494,6 +1494,8 @@ public class Main : MonoBehaviour
         backToDialogFullScreenButton.SetActive(false);
         missionARQuitDialog.SetActive(false);
         missionARQuitButton.SetActive(false);
+        // A mission can end while paused, so the RESUME dialog is closed too.
+        missionARDialog.SetActive(false);
 
         switch (StaticVars.missionARObject)
         {
@@ -1536,8 +1538,11 @@ public class Main : MonoBehaviour
                 break;
         }
 
-        // Destroying MeshParent removes the placed mesh with it.
+        // Destroying MeshParent removes the placed mesh with it; a quit while placing leaves the
+        // placement components, which go with it.
         Destroy(GameObject.Find("MeshParent"));
+        Destroy(GetComponent<MeshPosition>());
+        Destroy(GetComponent<MeshRotate>());
 
         arSession.enabled = false;
         ARCamera.SetActive(false);

@@ -200,6 +200,30 @@ public class ARTests
     }
 
     [Fact]
+    public void QuittingWhilePlacingLeavesTheNextObjectFixedAtPlay()
+    {
+        using Play play = new Play();
+        play.PlaceAR("Safe");
+        play.Do("click BackToDialogFullScreen-Button", "click MissionAR-Button", "click MissionARQuit-Button", "click MissionARQuitYes-Button", "wait 5.1");
+        play.PlaceAR("Decoder");
+
+        string screen = play.Do("click Play-Toggle", "drag 100 0", "click MissionARQuit-Button", "click MissionARQuitNo-Button");
+        Assert.Contains("mesh Decoder(Clone) at (0.00, -1.20, 1.75)", screen);
+        Assert.DoesNotContain("MissionARButtons", screen);
+    }
+
+    [Fact]
+    public void AMissionThatEndsWhilePausedReturnsToTheMap()
+    {
+        using Play play = new Play();
+        play.PlaceAR("Moon");
+
+        string screen = play.Do("click Play-Toggle", "click BackToDialogFullScreen-Button", "wait 65.1");
+        Assert.Contains("Score-Text: 0", screen);
+        Assert.DoesNotContain("MissionARDialog", screen);
+    }
+
+    [Fact]
     public void APausedARMissionResumesAsItWas()
     {
         using Play play = new Play();
