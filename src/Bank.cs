@@ -31,7 +31,11 @@ public class Bank : MonoBehaviour
             yield return null;
         }
 
-        // Main runs the end, since it destroys this component on the way.
-        mainComponent.StartCoroutine(mainComponent.MissionAREnd(true));
+        // Main runs the end, since it destroys this component on the way. A quit while the portal
+        // opened has disabled this component and ended the mission already.
+        if (enabled)
+        {
+            mainComponent.StartCoroutine(mainComponent.MissionAREnd(true));
+        }
     }
 }

@@ -1865,8 +1865,21 @@ public class Main : MonoBehaviour
 
             switch (StaticVars.missionARObject)
             {
+                // The countdown and the portal stop, so they cannot end the mission a second time.
+                case "moonbase":
+                    if (GetComponent<MoonBase>())
+                    {
+                        GetComponent<MoonBase>().enabled = false;
+                    }
+                    break;
+
                 case "bank":
                     missionARBankInputDialog.SetActive(false);
+
+                    if (GetComponent<Bank>())
+                    {
+                        GetComponent<Bank>().enabled = false;
+                    }
                     break;
             }
         }
