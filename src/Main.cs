@@ -1699,6 +1699,8 @@ public class Main : MonoBehaviour
         }
         else
         {
+            // No second submit while the fail alert plays, as in the text mission.
+            uiInteraction.enabled = false;
             yield return StartCoroutine(InputFailAlert(missionARDecoderBackgroundImage));
 
             StaticVars.missionPoints = 0;
@@ -1739,6 +1741,8 @@ public class Main : MonoBehaviour
         }
         else
         {
+            // No second submit while the fail alert plays, as in the text mission.
+            uiInteraction.enabled = false;
             yield return StartCoroutine(InputFailAlert(missionARBankBackgroundImage));
 
             // The bank code allows three tries with halving, like the text mission. Decoder, car
@@ -1751,6 +1755,7 @@ public class Main : MonoBehaviour
             else
             {
                 StaticVars.missionPoints = StaticVars.missionPoints / 2;
+                uiInteraction.enabled = true;
             }
         }
     }
@@ -1781,6 +1786,8 @@ public class Main : MonoBehaviour
         }
         else
         {
+            // No second submit while the fail alert plays, as in the text mission.
+            uiInteraction.enabled = false;
             yield return StartCoroutine(InputFailAlert(missionARCarBackgroundImage));
 
             StaticVars.missionPoints = 0;
@@ -1814,6 +1821,8 @@ public class Main : MonoBehaviour
         }
         else
         {
+            // No second submit while the fail alert plays, as in the text mission.
+            uiInteraction.enabled = false;
             yield return StartCoroutine(InputFailAlert(missionARContainerBackgroundImage));
 
             StaticVars.missionPoints = 0;

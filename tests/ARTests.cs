@@ -182,6 +182,23 @@ public class ARTests
     }
 
     [Fact]
+    public void ASubmitClickedAgainDuringTheFailAlertCountsOnce()
+    {
+        foreach (string marker in new[] { "Decoder", "Bank" })
+        {
+            using Play play = new Play();
+            play.Do("wait 0.1");
+            play.host.main.GetComponent<OnlineMap>().SetFinalMarkerState();
+            play.PlaceAR(marker);
+
+            play.Do("click Play-Toggle", "type MissionAR" + marker + "-InputField 1", "click MissionAR" + marker + "-Button", "click MissionAR" + marker + "-Button", "wait 8");
+            Assert.Equal(marker == "Bank" ? 100 : 0, StaticVars.missionPoints);
+            Assert.Equal(marker == "Bank" ? 9 : 8, StaticVars.missionsRemaining);
+            Assert.Equal(marker == "Decoder", Ui<UnityEngine.UI.Button>("QuitOpen-Button").interactable);
+        }
+    }
+
+    [Fact]
     public void QuitAsksFirstThenNoRestoresAndYesFails()
     {
         using Play play = new Play();
