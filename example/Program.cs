@@ -14,7 +14,16 @@ while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
     }
 
     Console.WriteLine("> " + line);
-    Console.WriteLine(host.Run(line));
+
+    try
+    {
+        Console.WriteLine(host.Run(line));
+    }
+    catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+    {
+        // A command without its numbers runs nothing and shows the commands.
+        Console.WriteLine(host.Run("help"));
+    }
 
     if (Application.quitRequested)
     {
