@@ -1626,6 +1626,8 @@ public class Main : MonoBehaviour
             else
             {
                 tempComponent.interactionEnabled = false;
+                // No quit or rescan while the fail alert plays, as in the text mission.
+                uiInteraction.enabled = false;
                 yield return StartCoroutine(InputFailAlert(missionARSafeBackgroundImage));
 
                 if (StaticVars.missionAnswerAttempt > 2)
@@ -1640,6 +1642,7 @@ public class Main : MonoBehaviour
                     StaticVars.safeCodeInput = "";
                     missionARSafeMessage.text = "";
                     tempComponent.interactionEnabled = true;
+                    uiInteraction.enabled = true;
                 }
             }
 

@@ -243,14 +243,17 @@ public class ARTests
     [Fact]
     public void AQuitWhileTheObjectEndsTheMissionEndsItOnce()
     {
-        foreach (string marker in new[] { "Moon", "Bank" })
+        string wrongCode = "tap 1,tap 1,tap 1,tap 1";
+
+        foreach ((string marker, string steps) in new[] { ("Moon", "wait 58.6"), ("Bank", "type MissionARBank-InputField 9876,click MissionARBank-Button,wait 1.5"), ("Safe", string.Join(",wait 1,", wrongCode, wrongCode, wrongCode)) })
         {
             using Play play = new Play();
             play.Do("wait 0.1");
             play.host.main.GetComponent<OnlineMap>().SetFinalMarkerState();
             play.PlaceAR(marker);
 
-            play.Do("click Play-Toggle", marker == "Moon" ? "wait 57" : "type MissionARBank-InputField 9876", "click MissionARBank-Button", "wait 1.5");
+            play.Do("click Play-Toggle");
+            play.Do(steps.Split(','));
             play.Do("click MissionARQuit-Button", "click MissionARQuitYes-Button", "wait 8");
             Assert.True(Ui<UnityEngine.UI.Button>("QuitOpen-Button").interactable);
             Assert.Equal(8, StaticVars.missionsRemaining);
