@@ -1492,6 +1492,8 @@ public class Main : MonoBehaviour
         SetMenuActiveState(true);
         hintFullScreenButton.SetActive(false);
         backToDialogFullScreenButton.SetActive(false);
+        // A quit dialog still open gives its buttons back; the switch below hides the inputs.
+        MissionARSetButtonState(true);
         missionARQuitDialog.SetActive(false);
         missionARQuitButton.SetActive(false);
         // A mission can end while paused, so the RESUME dialog is closed too.

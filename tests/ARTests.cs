@@ -261,6 +261,18 @@ public class ARTests
     }
 
     [Fact]
+    public void AnEndWhileTheQuitDialogIsOpenGivesItsButtonsBack()
+    {
+        using Play play = new Play();
+        play.PlaceAR("Moon");
+
+        play.Do("click Play-Toggle", "wait 58", "click MissionARQuit-Button", "wait 8");
+        Assert.True(Ui<UnityEngine.UI.Button>("HintFullScreen-Button").interactable);
+        Assert.True(Ui<UnityEngine.UI.Button>("BackToDialogFullScreen-Button").interactable);
+        Assert.True(Ui<UnityEngine.UI.Button>("MissionARQuit-Button").interactable);
+    }
+
+    [Fact]
     public void APausedARMissionResumesAsItWas()
     {
         using Play play = new Play();
