@@ -1186,6 +1186,7 @@ public class Main : MonoBehaviour
         yield return StartCoroutine(this.GetComponent<MissionPhoto>().UploadScreenshot());
 
         missionPhotoCamera.SetActive(false);
+        missionPhotoButtons.SetActive(false);
         SetMenuActiveState(true);
 
         StartCoroutine(MissionDoneDialog(true));

@@ -22,6 +22,7 @@ public class PhotoTests
         screen = play.Do("click MissionPhotoSubmit-Button");
         Assert.Contains("MissionSuccessfullDialog", screen);
         Assert.DoesNotContain("photo camera", screen);
+        Assert.DoesNotContain("MissionPhotoButtons", screen);
         byte[] png = play.server.photos["1|3"];
         Texture2D photo = new Texture2D(1, 1);
         Assert.True(photo.LoadImage(png));
