@@ -1629,8 +1629,6 @@ public class Main : MonoBehaviour
             else
             {
                 tempComponent.interactionEnabled = false;
-                // No quit or rescan while the fail alert plays, as in the text mission.
-                uiInteraction.enabled = false;
                 yield return StartCoroutine(InputFailAlert(missionARSafeBackgroundImage));
 
                 if (StaticVars.missionAnswerAttempt > 2)
@@ -1705,8 +1703,6 @@ public class Main : MonoBehaviour
         }
         else
         {
-            // No second submit while the fail alert plays, as in the text mission.
-            uiInteraction.enabled = false;
             yield return StartCoroutine(InputFailAlert(missionARDecoderBackgroundImage));
 
             StaticVars.missionPoints = 0;
@@ -1747,8 +1743,6 @@ public class Main : MonoBehaviour
         }
         else
         {
-            // No second submit while the fail alert plays, as in the text mission.
-            uiInteraction.enabled = false;
             yield return StartCoroutine(InputFailAlert(missionARBankBackgroundImage));
 
             // The bank code allows three tries with halving, like the text mission. Decoder, car
@@ -1792,8 +1786,6 @@ public class Main : MonoBehaviour
         }
         else
         {
-            // No second submit while the fail alert plays, as in the text mission.
-            uiInteraction.enabled = false;
             yield return StartCoroutine(InputFailAlert(missionARCarBackgroundImage));
 
             StaticVars.missionPoints = 0;
@@ -1827,8 +1819,6 @@ public class Main : MonoBehaviour
         }
         else
         {
-            // No second submit while the fail alert plays, as in the text mission.
-            uiInteraction.enabled = false;
             yield return StartCoroutine(InputFailAlert(missionARContainerBackgroundImage));
 
             StaticVars.missionPoints = 0;
@@ -2012,6 +2002,8 @@ public class Main : MonoBehaviour
 
     private IEnumerator InputFailAlert(Image backgroundImage)
     {
+        // No second submit, quit or rescan while the alert plays; the caller turns input back on.
+        uiInteraction.enabled = false;
         backgroundImage.sprite = StaticVars.dialogImageState[1];
         MissionResultSound(false);
 
