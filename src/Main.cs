@@ -277,9 +277,7 @@ public class Main : MonoBehaviour
 
         //Start background music
         StaticVars.audioSource[0].clip = Resources.Load<AudioClip>("Audio/MusicGeneral");
-        // enabled is this component's own flag, which is true while Start runs, so the music
-        // loops.
-        StaticVars.audioSource[0].loop = enabled;
+        StaticVars.audioSource[0].loop = true;
         StaticVars.audioSource[0].Play();
 
         gameFinalAudio = Resources.Load<AudioClip>("Audio/FinalAlert");
