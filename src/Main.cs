@@ -477,8 +477,7 @@ public class Main : MonoBehaviour
 
         foreach (Button button in menuButtons)
         {
-            Selectable selectable = button;
-            selectable.interactable = !selectable.interactable;
+            button.interactable = !button.interactable;
         }
 
         onlineMapsControlBase.allowUserControl = !onlineMapsControlBase.allowUserControl;
@@ -543,10 +542,9 @@ public class Main : MonoBehaviour
 
         if (string.IsNullOrEmpty(www.error))
         {
-            JsonObject jsonObject = new JsonObject();
             // JsonUtility needs the response to map onto JsonObject's fields. If the request
             // fails, the three columns are left empty.
-            jsonObject = JsonUtility.FromJson<JsonObject>(www.text);
+            JsonObject jsonObject = JsonUtility.FromJson<JsonObject>(www.text);
 
             int i = 0;
 
@@ -1181,7 +1179,7 @@ public class Main : MonoBehaviour
 
         // The upload finishes before the camera closes and the mission counts as done. A photo
         // mission always passes.
-        yield return StartCoroutine(this.GetComponent<MissionPhoto>().UploadScreenshot());
+        yield return StartCoroutine(GetComponent<MissionPhoto>().UploadScreenshot());
 
         missionPhotoCamera.SetActive(false);
         missionPhotoButtons.SetActive(false);
@@ -1604,13 +1602,12 @@ public class Main : MonoBehaviour
             SafeEntryCode tempComponent = GetComponent<SafeEntryCode>();
             StaticVars.missionAnswerAttempt++;
 
-            string safeCodeResult = safeCode;
             string[] missionARSafeCorrect = StaticVars.missionAnswer.Split('|');
             bool missionAnswerState = false;
 
             for (int i = 0; i < missionARSafeCorrect.Length; i++)
             {
-                if (missionARSafeCorrect[i] == safeCodeResult)
+                if (missionARSafeCorrect[i] == safeCode)
                 {
                     missionAnswerState = true;
                     break;
