@@ -1569,10 +1569,10 @@ public class Main : MonoBehaviour
         MissionARSetButtonState(true);
         missionARSafeRescanDialog.SetActive(false);
         // Yes and No share one listener, so the clicked button is told apart by its object name.
-        string missionARQuitButtonResult = EventSystem.current.currentSelectedGameObject.name;
+        string missionARSafeRescanButtonResult = EventSystem.current.currentSelectedGameObject.name;
 
         //Yes Rescan
-        if (missionARQuitButtonResult == "MissionARSafeRescanYes-Button")
+        if (missionARSafeRescanButtonResult == "MissionARSafeRescanYes-Button")
         {
             missionARSafeDialog.SetActive(false);
             hintFullScreenButton.SetActive(false);
@@ -1585,7 +1585,7 @@ public class Main : MonoBehaviour
             MissionARStartGame();
         }
         //No Rescan
-        else if (missionARQuitButtonResult == "MissionARSafeRescanNo-Button")
+        else if (missionARSafeRescanButtonResult == "MissionARSafeRescanNo-Button")
         {
             GetComponent<SafeEntryCode>().interactionEnabled = true;
         }
@@ -1599,7 +1599,7 @@ public class Main : MonoBehaviour
         // display. Each full code counts as one attempt, and the third wrong one ends the mission.
         if (safeCode.Length == 4)
         {
-            SafeEntryCode tempComponent = GetComponent<SafeEntryCode>();
+            SafeEntryCode safeEntryCode = GetComponent<SafeEntryCode>();
             StaticVars.missionAnswerAttempt++;
 
             string[] missionARSafeCorrect = StaticVars.missionAnswer.Split('|');
@@ -1618,12 +1618,12 @@ public class Main : MonoBehaviour
             {
                 // Input is blocked while the result is shown. On a wrong code it is turned back on
                 // only after the fail alert and only if attempts remain.
-                tempComponent.interactionEnabled = false;
+                safeEntryCode.interactionEnabled = false;
                 StartCoroutine(MissionAREnd(true));
             }
             else
             {
-                tempComponent.interactionEnabled = false;
+                safeEntryCode.interactionEnabled = false;
                 yield return StartCoroutine(InputFailAlert(missionARSafeBackgroundImage));
 
                 if (StaticVars.missionAnswerAttempt > 2)
@@ -1637,12 +1637,10 @@ public class Main : MonoBehaviour
                     // Clearing safeCodeInput makes the next digit start a new four-character code.
                     StaticVars.safeCodeInput = "";
                     missionARSafeMessage.text = "";
-                    tempComponent.interactionEnabled = true;
+                    safeEntryCode.interactionEnabled = true;
                     uiInteraction.enabled = true;
                 }
             }
-
-            tempComponent = null;
         }
     }
 
@@ -1661,10 +1659,10 @@ public class Main : MonoBehaviour
 
             float currentMove = currentTime / duration;
 
-            float currentPositionX = Mathf.SmoothStep(0f, 120f, currentMove);
+            float currentAngle = Mathf.SmoothStep(0f, 120f, currentMove);
 
             Vector3 updatedVector = safeDoor.localEulerAngles;
-            updatedVector.y = -currentPositionX;
+            updatedVector.y = -currentAngle;
 
             safeDoor.localEulerAngles = updatedVector;
 
