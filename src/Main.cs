@@ -883,7 +883,6 @@ public class Main : MonoBehaviour
                 Texture2D texture = new Texture2D(4, 4, TextureFormat.RGB24, false);
                 texture.LoadImage(www.bytes);
                 missionImage.texture = texture;
-                texture = null;
             }
         }
         else
